@@ -40,6 +40,8 @@ public class BaitScript : MonoBehaviour
         // Without a saved game the capacity falls back to 3 even if a StrengthValue key exists.
         if(PlayerPrefs.GetString("SavedGame") == "yes"){
             maxCatch = PlayerPrefs.GetInt("StrengthValue");
+            earnings = PlayerPrefs.GetInt("Money");
+            textEarnings.text = "$ " + earnings;
         }else{
             maxCatch = 3;
         }
@@ -89,13 +91,11 @@ public class BaitScript : MonoBehaviour
 
             Catched.Add(otherCollider.gameObject);
 
-            // The first catch after the flag is set vibrates; the flag is set back to true right
-            // after, whatever its prior value.
+            // A catch vibrates only while vibration is switched on.
             if(ableToVibrate){
                 Handheld.Vibrate();
                 StartCoroutine(waiter(0.3f));
             }
-            ableToVibrate = true;
 
             // counter indexes both lists in step, so Catched and hingeController must have at
             // least counter+1 entries here.

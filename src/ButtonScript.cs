@@ -53,7 +53,8 @@ public class ButtonScript : MonoBehaviour
         moveScript = hook.gameObject.GetComponent<MoveScript>();
         baitScript = hook.gameObject.GetComponentInChildren<BaitScript>();
 
-        // Buttons are only ever disabled here and after purchases, never re-enabled in this class.
+        // Buttons are disabled here and after purchases; SetDepthButton, SetStrengthButton and
+        // SetEarnPerMin enable them again once the earnings cover their price.
         if (baitScript.earnings < lengthPrice)
             {
                 lengthButton.interactable = false;
@@ -206,22 +207,22 @@ public class ButtonScript : MonoBehaviour
 
     public void SetDepthButton()
     {
-            
+        lengthButton.interactable = baitScript.earnings >= lengthPrice;
     }
 
     public void SetStrengthButton()
     {
-
+        strengthButton.interactable = baitScript.earnings >= strengthPrice;
     }    
 
     public void SetEarnPerMin()
     {
-
+        offlineEarnButton.interactable = baitScript.earnings >= offlineEarnPrice;
     }
 
     public void SetEarnings()
     {
-
+        textEarnings.text = "$ " + baitScript.earnings;
     }
    
 }
