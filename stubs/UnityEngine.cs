@@ -242,7 +242,7 @@ namespace UnityEngine
 		/// <summary>
 		/// Hands a plug-in's callback to the main loop, which runs it at the start of the next frame.
 		/// </summary>
-		public static void NextFrame(Action callback)
+		internal static void NextFrame(Action callback)
 		{
 			callbacks.Add(callback);
 		}
