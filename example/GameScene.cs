@@ -17,7 +17,6 @@ public class GameScene
 	public BaitScript baitScript;
 	public MoveScript move;
 	public AdsController ads;
-	public FacebookController facebook;
 	public FishZone[] zones;
 	public Camera camera;
 	readonly Dictionary<string, (Button button, Action click)> buttons = new Dictionary<string, (Button, Action)>();
@@ -99,7 +98,7 @@ public class GameScene
 		AddButton("banner show", ui, ads.ShowBanner);
 		AddButton("banner hide", ui, ads.HideBanner);
 
-		facebook = new GameObject("FacebookController").AddComponent<FacebookController>();
+		FacebookController facebook = new GameObject("FacebookController").AddComponent<FacebookController>();
 		facebook.gameLink = "https://example.com/fishing-game";
 		facebook.featureImageLink = "https://example.com/fishing-game.png";
 		AddButton("share", ui, facebook.OnFbShareBtnClick);
