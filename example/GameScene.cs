@@ -150,7 +150,7 @@ public class GameScene
 	}
 
 	/// <summary>
-	/// tap, tapui, drag DX, wait SECONDS, or a button: collect, x2, depth, capacity, earn,
+	/// tap, tapui, touch, touchui, drag DX, wait SECONDS, or a button: collect, x2, depth, capacity, earn,
 	/// vibration, share, banner show, banner hide.
 	/// </summary>
 	public void Run(string command)
@@ -160,7 +160,12 @@ public class GameScene
 		if (command == "tap" || command == "tapui")
 		{
 			Input.mouseButtonDown = true;
-			EventSystem.pointerOverUI = command == "tapui";
+			EventSystem.pointerOverUI = command == "tapui" ? -1 : null;
+		}
+		else if (command == "touch" || command == "touchui")
+		{
+			Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
+			EventSystem.pointerOverUI = command == "touchui" ? 0 : null;
 		}
 		else if (words.Length == 2 && words[0] == "drag")
 		{

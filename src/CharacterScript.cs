@@ -21,7 +21,9 @@ public class CharacterScript : MonoBehaviour {
     void Update()
     {                           
         //----------- if clicked on mobile or computer, don't click over button
-        if (Input.GetMouseButtonDown(0) && moveScript.HOOK_STATE == "idle" && EventSystem.current != null && !EventSystem.current.IsPointerOverGameObject())
+        // A touch also presses the simulated mouse button, so only the touch branch, which asks
+        // about the touch's own pointer, handles it.
+        if (Input.GetMouseButtonDown(0) && Input.touchCount == 0 && moveScript.HOOK_STATE == "idle" && EventSystem.current != null && !EventSystem.current.IsPointerOverGameObject())
         {
             // Hiding the shop UI keeps its buttons from being pressed mid-cast.
             moveScript.HOOK_STATE = "throwing";
@@ -29,7 +31,7 @@ public class CharacterScript : MonoBehaviour {
         }else if(Input.touchCount > 0){
             if (Input.GetTouch(0).phase == TouchPhase.Began && moveScript.HOOK_STATE == "idle")
             {
-                if (EventSystem.current != null && !EventSystem.current.IsPointerOverGameObject())
+                if (EventSystem.current != null && !EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
                 {
                     moveScript.HOOK_STATE = "throwing";
                     ui.SetActive(false);

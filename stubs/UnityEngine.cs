@@ -535,6 +535,7 @@ namespace UnityEngine
 
 	public struct Touch
 	{
+		public int fingerId;
 		public TouchPhase phase;
 		public Vector2 deltaPosition;
 	}
@@ -550,7 +551,9 @@ namespace UnityEngine
 
 		public static int touchCount => touches.Length;
 
-		public static bool GetMouseButtonDown(int button) => button == 0 && mouseButtonDown;
+		// A touch that begins also presses the left button, as the engine simulates the mouse with
+		// touches by default.
+		public static bool GetMouseButtonDown(int button) => button == 0 && (mouseButtonDown || touchCount > 0 && touches[0].phase == TouchPhase.Began);
 
 		public static Touch GetTouch(int index) => touches[index];
 
@@ -561,7 +564,7 @@ namespace UnityEngine
 			mouseButtonDown = false;
 			touches = new Touch[0];
 			axes.Clear();
-			EventSystems.EventSystem.pointerOverUI = false;
+			EventSystems.EventSystem.pointerOverUI = null;
 		}
 	}
 
@@ -654,15 +657,16 @@ namespace UnityEngine.EventSystems
 	public class EventSystem : MonoBehaviour
 	{
 		public static EventSystem current;
-		// Set by the host for a frame in which the pointer is over the UI.
-		public static bool pointerOverUI;
+		// Set by the host for a frame in which a pointer is over the UI: -1 the mouse, else a touch's
+		// fingerId.
+		public static int? pointerOverUI;
 
 		void Awake()
 		{
 			current = this;
 		}
 
-		public bool IsPointerOverGameObject() => pointerOverUI;
+		public bool IsPointerOverGameObject(int pointerId = -1) => pointerOverUI == pointerId;
 	}
 }
 

@@ -80,6 +80,7 @@ public class GameTests
 	{
 		GameScene scene = Launch();
 		scene.Run("tapui");
+		scene.Run("touchui");
 		Assert.Equal("idle", scene.move.HOOK_STATE);
 		Assert.True(scene.ui.activeSelf);
 
@@ -90,6 +91,10 @@ public class GameTests
 		scene.Run("wait 3");
 		scene.Run("tap");
 		Assert.Equal("caughting", scene.move.HOOK_STATE);
+
+		scene = Launch();
+		scene.Run("touch");
+		Assert.Equal("throwing", scene.move.HOOK_STATE);
 	}
 
 	[Fact]
