@@ -39,6 +39,12 @@ void Start()
 		VideoAd.OnAdClosed += VideoAd_OnAdClosed;
 	}
 
+	void OnDestroy()
+	{
+		VideoAd.OnAdLoaded -= VideoAd_OnAdLoaded;
+		VideoAd.OnAdClosed -= VideoAd_OnAdClosed;
+	}
+
 
 	void MakeSingleton()
 	{
@@ -102,6 +108,10 @@ void Start()
 	}
 	public void RequestInterstitial()
 	{
+		if (interstitial != null)
+		{
+			interstitial.Destroy();
+		}
 		interstitial = new InterstitialAd(intestitiId);
 		RegisterToInterstitialHandlers();
 		AdRequest request = new AdRequest.Builder().Build();
@@ -144,6 +154,10 @@ void Start()
 	{
 		if (!PlayerPrefs.HasKey(hasPurchasedRemoveAds))
 		{
+			if (bannerView != null)
+			{
+				bannerView.Destroy();
+			}
 			bannerView = new BannerView(bannerId, AdSize.Banner, AdPosition.Bottom);
 			RegisterToBannerHandlers();
 			AdRequest request = new AdRequest.Builder().Build();
@@ -199,6 +213,11 @@ void Start()
 		// requested.
 		yield return new WaitForSecondsRealtime(20.0f);
 		MakeSingleton();
+		// A second controller has destroyed its object: it requests no ads and keeps the counter.
+		if (instance != this)
+		{
+			yield break;
+		}
 
 		// After the reset, the first interstitial shows on the fourth collect: the first three
 		// collects raise the counter to 1, 2 and 3.

@@ -41,6 +41,7 @@ public class BaitScript : MonoBehaviour
         if(PlayerPrefs.GetString("SavedGame") == "yes"){
             maxCatch = PlayerPrefs.GetInt("StrengthValue");
             earnings = PlayerPrefs.GetInt("Money");
+            earnPerMin = PlayerPrefs.GetInt("OfflineEarnValue");
             textEarnings.text = "$ " + earnings;
         }else{
             maxCatch = 3;
@@ -132,6 +133,9 @@ public class BaitScript : MonoBehaviour
         maxCatch = newMaxCatch;
         HingeJoint2D hinge = gameObject.AddComponent<HingeJoint2D>();
         hinge.autoConfigureConnectedAnchor = false;
+        hinge.anchor = new Vector2(0.26f, -1.46f);
+        hinge.connectedAnchor = new Vector2(0.09f, 0);
+        hinge.enableCollision = false;
 
         restartCatch();
 

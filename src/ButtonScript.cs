@@ -189,6 +189,8 @@ public class ButtonScript : MonoBehaviour
             PlayerPrefs.SetFloat("OfflineEarnMultiplier", oMultiplier);
             PlayerPrefs.Save();
 
+            baitScript.earnPerMin = offlineEarnValue;
+
             if (baitScript.earnings < lengthPrice)
             {
                 lengthButton.interactable = false;

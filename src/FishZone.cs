@@ -39,6 +39,7 @@ public class FishZone : MonoBehaviour {
 		{
 			Destroy (SpawnedFish);
 		}
+		Spawned.Clear ();
 
 		SpawnFish ();
 

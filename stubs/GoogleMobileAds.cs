@@ -47,6 +47,7 @@ namespace GoogleMobileAds.Api
 		public void LoadAd(AdRequest request) => Console.WriteLine("[ads] banner " + adUnitId + " loaded at " + position);
 		public void Show() => Console.WriteLine("[ads] banner shown");
 		public void Hide() => Console.WriteLine("[ads] banner hidden");
+		public void Destroy() => Console.WriteLine("[ads] banner destroyed");
 	}
 
 	public class InterstitialAd
@@ -75,6 +76,12 @@ namespace GoogleMobileAds.Api
 				Console.WriteLine("[ads] interstitial " + adUnitId + " shown");
 				PlayerLoop.NextFrame(() => OnAdClosed?.Invoke(this, EventArgs.Empty));
 			}
+		}
+
+		public void Destroy()
+		{
+			loaded = false;
+			Console.WriteLine("[ads] interstitial " + adUnitId + " destroyed");
 		}
 	}
 

@@ -199,7 +199,7 @@ namespace UnityEngine
 
 	/// <summary>
 	/// The engine's frame for the host: Awake, Start, Update, coroutines, physics, LateUpdate, then
-	/// due destroys; a frame is 1/60 s of real time.
+	/// due destroys with their OnDestroy; a frame is 1/60 s of real time.
 	/// </summary>
 	public static class PlayerLoop
 	{
@@ -386,13 +386,17 @@ namespace UnityEngine
 
 		static void Remove(GameObject target)
 		{
-			target.destroyed = true;
-			objects.Remove(target);
-			behaviours.RemoveAll(b => b.gameObject == target);
+			foreach (MonoBehaviour behaviour in target.components.OfType<MonoBehaviour>().Where(b => b.awake))
+			{
+				Call(behaviour, "OnDestroy");
+			}
 			foreach (Transform child in target.transform.children.ToArray())
 			{
 				Remove(child.gameObject);
 			}
+			target.destroyed = true;
+			objects.Remove(target);
+			behaviours.RemoveAll(b => b.gameObject == target);
 		}
 	}
 
