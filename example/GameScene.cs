@@ -150,8 +150,8 @@ public class GameScene
 	}
 
 	/// <summary>
-	/// tap, tapui, touch, touchui, drag DX, wait SECONDS, or a button: collect, x2, depth, capacity, earn,
-	/// vibration, share, banner show, banner hide.
+	/// tap, tapui, touch, touchui, drag DX, wait SECONDS, or a button: collect, x2, depth, capacity,
+	/// earn, vibration, share, banner show, banner hide.
 	/// </summary>
 	public void Run(string command)
 	{

@@ -78,11 +78,7 @@ namespace GoogleMobileAds.Api
 			}
 		}
 
-		public void Destroy()
-		{
-			loaded = false;
-			Console.WriteLine("[ads] interstitial " + adUnitId + " destroyed");
-		}
+		public void Destroy() => Console.WriteLine("[ads] interstitial " + adUnitId + " destroyed");
 	}
 
 	public class RewardBasedVideoAd
