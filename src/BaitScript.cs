@@ -103,7 +103,7 @@ public class BaitScript : MonoBehaviour
             hingeController[counter].connectedBody = Catched[counter].GetComponent<Rigidbody2D>();
             counter +=1;
 
-            TextMesh swingingText = Instantiate(fishPrice, transform.position, transform.rotation) as TextMesh;
+            TextMesh swingingText = Instantiate(fishPrice, transform.position, transform.rotation);
             swingingText.text = "$" + fish.price;
 
             if(fish.name.Contains("Yellow"))

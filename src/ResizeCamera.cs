@@ -14,8 +14,8 @@ public class ResizeCamera : MonoBehaviour
         float pixelsPerUnit = 72f;
 
         float targetAspect = targetWidth / targetHeight;
-        float deviceWidth = (float)Screen.width;
-        float deviceHeight = (float)Screen.height;
+        float deviceWidth = Screen.width;
+        float deviceHeight = Screen.height;
         float deviceAspect = deviceWidth / deviceHeight;
 
         if(deviceAspect >= targetAspect)
@@ -26,7 +26,7 @@ public class ResizeCamera : MonoBehaviour
         {
             // Example: reference 0.625, device 0.5 gives 1.25, so size 1280/4/72 ≈ 4.44 becomes ≈
             // 5.56.
-            float constantWidthSize = (float)targetAspect / deviceAspect;
+            float constantWidthSize = targetAspect / deviceAspect;
             Camera.main.orthographicSize = targetHeight / 4f / pixelsPerUnit * constantWidthSize;
         }
     }
