@@ -31,9 +31,7 @@ using UnityEngine;
                 {"fb_content_id", "App_Activated_Success"},
             };
 
-            string _eventName = AppEventName.ActivatedApp;
-
-            FB.LogAppEvent(_eventName, parameters: appActivationEventParameters);
+            FB.LogAppEvent(AppEventName.ActivatedApp, parameters: appActivationEventParameters);
             
             }
             else

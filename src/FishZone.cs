@@ -56,8 +56,6 @@ public class FishZone : MonoBehaviour {
 			// Negated depths place fish below the zone's origin.
 			randomY = Random.Range (-minDepth, -maxDepth);
 			GameObject Temp;
-			FishScript fishScript;
-
 
 			if (randomRate <= 5) 
 			{
@@ -65,7 +63,6 @@ public class FishZone : MonoBehaviour {
 				// indexing it throws.
 				randomIndex = Random.Range (0, fishListShiny.Count);
 				Temp = Instantiate (fishListShiny [randomIndex], new Vector3 (randomX, randomY, 0), transform.rotation, transform);
-				fishScript = Temp.GetComponent<FishScript> ();
 				Spawned.Add (Temp);
 			}
 
@@ -73,7 +70,6 @@ public class FishZone : MonoBehaviour {
 			{
 				randomIndex = Random.Range (0, fishListRare.Count);
 				Temp = Instantiate (fishListRare [randomIndex], new Vector3 (randomX, randomY, 0), transform.rotation, transform);
-				fishScript = Temp.GetComponent<FishScript> ();
 				Spawned.Add (Temp);
 			}
 
@@ -81,7 +77,6 @@ public class FishZone : MonoBehaviour {
 			{
 				randomIndex = Random.Range (0, fishList.Count);
 				Temp = Instantiate (fishList [randomIndex], new Vector3 (randomX, randomY, 0), transform.rotation, transform);
-				fishScript = Temp.GetComponent<FishScript> ();
 				Spawned.Add (Temp);
 			}
 		}
