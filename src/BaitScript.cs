@@ -166,17 +166,17 @@ public class BaitScript : MonoBehaviour
 
     }
 
-    IEnumerator fadeThenDelete(float t, TextMesh i) // fading earnings text
+    IEnumerator fadeThenDelete(float t, TextMesh text) // fading earnings text
     {
         // Alpha drops by deltaTime/t each frame, so with t = 1 the text fades out in about one
         // second, then is destroyed two seconds later.
-        i.color = new Color(i.color.r, i.color.g, i.color.b, 1);
-        while (i.color.a > 0.0f)
+        text.color = new Color(text.color.r, text.color.g, text.color.b, 1);
+        while (text.color.a > 0.0f)
         {
-            i.color = new Color(i.color.r, i.color.g, i.color.b, i.color.a - (Time.deltaTime / t));
+            text.color = new Color(text.color.r, text.color.g, text.color.b, text.color.a - (Time.deltaTime / t));
             yield return null;
         }
-        Destroy (i.gameObject, 2); // wait 2 seconds to delete the object
+        Destroy (text.gameObject, 2); // wait 2 seconds to delete the object
     }
    
 

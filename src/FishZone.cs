@@ -55,29 +55,29 @@ public class FishZone : MonoBehaviour {
 			randomX = Random.Range (-2f, 2f);
 			// Negated depths place fish below the zone's origin.
 			randomY = Random.Range (-minDepth, -maxDepth);
-			GameObject Temp;
+			GameObject fish;
 
 			if (randomRate <= 5) 
 			{
 				// Each list must hold at least one prefab. An empty list yields index 0, and
 				// indexing it throws.
 				randomIndex = Random.Range (0, fishListShiny.Count);
-				Temp = Instantiate (fishListShiny [randomIndex], new Vector3 (randomX, randomY, 0), transform.rotation, transform);
-				Spawned.Add (Temp);
+				fish = Instantiate (fishListShiny [randomIndex], new Vector3 (randomX, randomY, 0), transform.rotation, transform);
+				Spawned.Add (fish);
 			}
 
 			else if (randomRate <= 25 && randomRate >5) 
 			{
 				randomIndex = Random.Range (0, fishListRare.Count);
-				Temp = Instantiate (fishListRare [randomIndex], new Vector3 (randomX, randomY, 0), transform.rotation, transform);
-				Spawned.Add (Temp);
+				fish = Instantiate (fishListRare [randomIndex], new Vector3 (randomX, randomY, 0), transform.rotation, transform);
+				Spawned.Add (fish);
 			}
 
 			else if (randomRate <= 100 && randomRate >25) 
 			{
 				randomIndex = Random.Range (0, fishList.Count);
-				Temp = Instantiate (fishList [randomIndex], new Vector3 (randomX, randomY, 0), transform.rotation, transform);
-				Spawned.Add (Temp);
+				fish = Instantiate (fishList [randomIndex], new Vector3 (randomX, randomY, 0), transform.rotation, transform);
+				Spawned.Add (fish);
 			}
 		}
 	}
