@@ -57,6 +57,7 @@ public class FishZone : MonoBehaviour {
 			randomY = Random.Range (-minDepth, -maxDepth);
 			GameObject fish;
 
+
 			if (randomRate <= 5) 
 			{
 				// Each list must hold at least one prefab. An empty list yields index 0, and
